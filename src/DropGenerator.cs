@@ -42,8 +42,7 @@ public class DropGenerator : MonoBehaviour
                 UnityEngine.Random.Range(left_bound_z, right_bound_z));
 
 
-            // Snaps X and Y to the grid while Z is left raw, though MaxDropCount counts cells on X
-            // and Z.
+            // Snaps X and Z to the grid whose cells MaxDropCount counts; Y is kept.
             var positionRound = RoundTransform(randomPosition, gridStep);
             // An empty list throws here, since Range(0,0) returns 0.
             int randomDrop = UnityEngine.Random.Range(0, listOfDrop.Count);
@@ -62,8 +61,8 @@ public class DropGenerator : MonoBehaviour
     public Vector3 RoundTransform(Vector3 v, float snapValue)
     {
         return new Vector3(snapValue * Mathf.Round(v.x / snapValue),
-        snapValue * Mathf.Round(v.y / snapValue),
-        v.z);
+        v.y,
+        snapValue * Mathf.Round(v.z / snapValue));
     }
 
     private int MaxDropCount()

@@ -39,8 +39,8 @@ public class UIDamageView : MonoBehaviour
     {
         if (m_isTakingHit)
         {
-            // CanvasGroup.alpha is clamped to 0..1, so this may never drop below zero.
-            if (m_screenDamage.alpha < 0f)
+            // CanvasGroup.alpha is clamped to 0..1, so the fade ends when it reaches zero.
+            if (m_screenDamage.alpha <= 0f)
             {
                 m_screenDamage.gameObject.SetActive(false);
                 m_isTakingHit = false;

@@ -1,5 +1,6 @@
 using Advertising.Controllers;
 using Advertising.Interfaces;
+using UnityEngine;
 
 namespace Advertising
 {
@@ -9,7 +10,9 @@ namespace Advertising
 
         public AdvertiseManager(int autopreload = 0, string key = "")
         {
-            Controller = new AdSDKController(autopreload);
+            Controller = Application.platform == RuntimePlatform.Android
+                ? (IAdvertiseController) new AdSDKController(autopreload)
+                : new AppodealController(key, autopreload);
         }
     }
 }

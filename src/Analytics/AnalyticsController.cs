@@ -11,7 +11,9 @@ namespace Analytics
         
         public AnalyticsController()
         {
-            _provider =  new AndroidProvider();
+            _provider = Application.platform == RuntimePlatform.Android
+                ? (IAnalyticsProvider) new AndroidProvider()
+                : new IOSProvider();
             SendConversion();
         }
 

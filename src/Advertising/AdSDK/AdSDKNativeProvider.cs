@@ -50,7 +50,7 @@ namespace Advertising.AdSDK
 
         public bool IsPackageExists(string package)
         {
-            return _bridge.Invoke<bool>("isPackageExists");
+            return _bridge.Invoke<bool>("isPackageExists", package);
         }
     }
 }

@@ -1,0 +1,10 @@
+namespace Advertising.Enums
+{
+    public enum AdState
+    {
+        Idle,
+        Loading,
+        Ready,
+        NotReady
+    }
+}

@@ -1,0 +1,10 @@
+namespace Advertising.Enums
+{
+    public enum BannerPosition
+    {
+        HorizontalBottomCenter,
+        HorizontalTopCenter,
+        VerticalLeftCenter,
+        VerticalRightCenter
+    }
+}

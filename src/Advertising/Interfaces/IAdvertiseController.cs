@@ -1,0 +1,10 @@
+namespace Advertising.Interfaces
+{
+    public interface IAdvertiseController
+    {
+        IAdvertiseProvider Video();
+        IAdvertiseProvider Interstitial();
+        IBannerProvider Banner();
+        INativeProvider Native();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Raft
+{
+    public interface IDamageable
+    {
+        void takeDamage(int damage);
+    }
+}

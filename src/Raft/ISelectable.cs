@@ -1,0 +1,7 @@
+namespace Raft
+{
+    public interface ISelectable
+    {
+        void Select();
+    }
+}
