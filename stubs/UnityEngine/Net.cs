@@ -83,7 +83,7 @@ namespace UnityEngine.SceneManagement
         public Scene(string name) { this.name = name; }
         public string name { get; }
         public int rootCount { get { return GetRootGameObjects().Length; } }
-        public GameObject[] GetRootGameObjects() { var n = name; return StandIn.Roots.Where(o => o.sceneName == n).ToArray(); }
+        public GameObject[] GetRootGameObjects() { var n = name; return StandIn.objects.Where(o => o.transform.parent == null && o.sceneName == n).ToArray(); }
     }
 
     public static class SceneManager
@@ -93,7 +93,7 @@ namespace UnityEngine.SceneManagement
         /// <summary>Destroys all but DontDestroyOnLoad objects; the handlers of sceneLoaded build the scene.</summary>
         public static void LoadScene(string sceneName)
         {
-            foreach (var root in StandIn.Roots.Where(o => o.sceneName != StandIn.DontDestroyScene)) StandIn.DestroyNow(root);
+            foreach (var root in StandIn.objects.Where(o => o.transform.parent == null && o.sceneName != StandIn.DontDestroyScene).ToList()) StandIn.DestroyNow(root);
             StandIn.loadingScene = sceneName;
             if (sceneLoaded != null) sceneLoaded(new Scene(sceneName), LoadSceneMode.Single);
         }

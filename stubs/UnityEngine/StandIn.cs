@@ -27,8 +27,8 @@ namespace UnityEngine
         /// <summary>Where PlayerPrefs are kept between launches.</summary>
         public static string PrefsPath = Path.Combine(AppContext.BaseDirectory, "playerprefs.txt");
 
-        /// <summary>The scene's root objects, in creation order.</summary>
-        public static GameObject[] Roots { get { return objects.Where(o => o.transform.parent == null).ToArray(); } }
+        /// <summary>Every object that is not destroyed, in creation order.</summary>
+        public static GameObject[] Objects { get { return objects.ToArray(); } }
 
         /// <summary>Runs an action at the start of the next frame (what an SDK does on its own thread).</summary>
         public static void Later(Action action) { later.Add(action); }
@@ -51,7 +51,7 @@ namespace UnityEngine
             foreach (var c in coroutines.ToList())
             {
                 if (c.owner == null || !c.owner.gameObject.activeInHierarchy) c.done = true;
-                else if (c.ready()) Step(c);
+                else if (!c.done && c.ready()) Step(c);
             }
             coroutines.RemoveAll(c => c.done);
             foreach (var b in behaviours.Where(b => b.live)) Call(b, "LateUpdate");
