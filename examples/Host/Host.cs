@@ -115,7 +115,7 @@ public static class Host
                     break;
             }
         }
-        catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException || e is NullReferenceException)
+        catch (Exception e)
         {
             Console.WriteLine("Cannot do '" + line + "': " + e.Message);
         }
