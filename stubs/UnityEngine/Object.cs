@@ -141,11 +141,11 @@ namespace UnityEngine
             return StandIn.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
         }
 
-        /// <summary>Calls the named method on every MonoBehaviour of the object; a string value is converted to its parameter.</summary>
+        /// <summary>Calls the named method on every component of the object; a string value is converted to its parameter.</summary>
         public void SendMessage(string methodName, object value = null)
         {
             var args = value == null ? new object[0] : new[] { value };
-            if (!GetComponents<MonoBehaviour>().Select(b => StandIn.Call(b, methodName, args)).ToList().Contains(true))
+            if (!StandIn.Message(this, methodName, args))
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
     }
