@@ -83,10 +83,10 @@ public class DropGenerator : MonoBehaviour
     private void OnDrawGizmos()
     {
         Gizmos.color = Color.blue;
-        maxDropCount = MaxDropCount();
 
         if (leftBound != null && rightBound != null)
         {
+            maxDropCount = MaxDropCount();
             Gizmos.color = Color.blue;
             float x = 0f;
                 // Draws only when rightBound is below leftBound on both X and Z. In the other

@@ -26,6 +26,8 @@ public class LocationTrigger : MonoBehaviour
     private Collider barrier;
 
     private bool sceneLoaded;
+    private bool sceneLoading;
+    private bool playerInside;
     private readonly string PLAYER_TAG = "Player";
 
     private void OnEnable()
@@ -88,14 +90,22 @@ public class LocationTrigger : MonoBehaviour
             return;
         }
         Debug.Log("Location Enter: " + other.gameObject.name);
-        // sceneLoaded changes only when the callback fires, so re-entering during an in-progress
-        // load starts another load.
-        if (!sceneLoaded)
+        playerInside = true;
+        // Re-entering during an in-progress load starts no other load.
+        if (!sceneLoaded && !sceneLoading)
         {
+            sceneLoading = true;
             locationsController.LoadScene(bundleName, sceneName, position, loadedSuccessful =>
             {
+                sceneLoading = false;
                 sceneLoaded = loadedSuccessful;
                 Debug.Log(sceneName + " loaded: " + loadedSuccessful.ToString());
+                // The player left before the load completed, so the scene goes again.
+                if (sceneLoaded && !playerInside)
+                {
+                    SceneManager.UnloadSceneAsync(sceneName);
+                    sceneLoaded = false;
+                }
             });
         }
     }
@@ -107,9 +117,9 @@ public class LocationTrigger : MonoBehaviour
             return;
         }
         Debug.Log("Location EXIT: " + other.gameObject.name);
+        playerInside = false;
         if (sceneLoaded)
         {
-            // Exit before load completion skips the unload, and the late load then stays resident.
             SceneManager.UnloadSceneAsync(sceneName);
             sceneLoaded = false;
         }

@@ -63,9 +63,10 @@ public class LocationsController : MonoBehaviour
             loadProgressSlider = progressObject.GetComponent<Slider>();
         }
         loadInProgressBundles = new List<string>();
-        // Only the Android base path is used here; the path gains a trailing slash so the bundle
-        // name can be appended directly.
-        ASSET_BUNDLE_SERVER = androidAssetBundles;
+        // The platform's base path gains a trailing slash so the bundle name can be appended
+        // directly.
+        ASSET_BUNDLE_SERVER = Application.platform == RuntimePlatform.Android ? androidAssetBundles
+            : Application.platform == RuntimePlatform.IPhonePlayer ? iOSAssetBundles : defaultAssetBundles;
         if (!ASSET_BUNDLE_SERVER.EndsWith(SLASH))
         {
             ASSET_BUNDLE_SERVER += SLASH;
@@ -109,9 +110,13 @@ public class LocationsController : MonoBehaviour
         if (!bundleExists)
         {
             SetLogText("No bundle");
-            // If the same bundle is already downloading, this returns at once, the lookup below
-            // finds nothing, and no scene or callback follows.
+            // If the same bundle is already downloading, this returns at once, and that download
+            // is waited for.
             yield return StartCoroutine(LoadBundleCoroutine(bundleName, null));
+            while (loadInProgressBundles.Contains(bundleName))
+            {
+                yield return null;
+            }
         }
         AssetBundle currentBundle;
         loadedAssetBundles.TryGetValue(bundleName, out currentBundle);
@@ -122,6 +127,10 @@ public class LocationsController : MonoBehaviour
         else
         {
             Debug.Log("Current Bundle is NULL!!!");
+            if (sceneLoadedCallback != null)
+            {
+                sceneLoadedCallback(false);
+            }
         }
     }
 

@@ -84,11 +84,15 @@ public class GameTests : StandInTest
     }
 
     [Fact]
-    public void ATapOnAnObjectBeyondTheSelectDistanceLeavesIt()
+    public void ATapOnADropBeyondTheSelectDistanceAttacksAndFacesItButLeavesIt()
     {
-        Obj("Crate").transform.position = new Vector3(0f, 1f, 3.5f);
-        Run("down Touchpad 400 240", "up Touchpad 400 240");
+        Obj("Crate").transform.position = new Vector3(1.5f, 1f, 3f);
+        Run("click ChangeWeaponButton", "wait 0.6", "down Touchpad 608 157", "up Touchpad 608 157", "wait 0.1");
+        Assert.True(Get<Animation>("ActionScreen").IsPlaying("spear_attack"));
+        Assert.Equal("2", Get<Text>("FloatingDamageText(Clone)").text);
+        Run("wait 1");
         Assert.Equal(1, Count("Crate"));
+        Assert.InRange(Obj("Player").transform.eulerAngles.y, 25f, 28f);
     }
 
     [Fact]
@@ -196,6 +200,41 @@ public class GameTests : StandInTest
         Assert.Equal(new Vector3(40f, 0f, 40f).ToString(), forest.GetRootGameObjects()[0].transform.position.ToString());
         Run("exit LocationZone Player");
         Assert.Equal(0, forest.rootCount);
+    }
+
+    private static readonly string Bundles = Directory.CreateTempSubdirectory().FullName;
+
+    /// <summary>Starts the game with a location whose bundle no test has downloaded yet; answers its scene.</summary>
+    private static Scene NewLocation(bool ios)
+    {
+        var name = "Location" + Guid.NewGuid().ToString("N");
+        File.WriteAllText(Path.Combine(Bundles, name), "Assets/Locations/" + name + ".unity");
+        Host.Start(new Uri(Bundles).AbsoluteUri, ios);
+        Run("set Forest bundleName " + name, "set Forest sceneName " + name);
+        return SceneManager.GetSceneByName(name);
+    }
+
+    [Fact]
+    public void TheInnerZoneWaitsForTheDownloadAndLoadsTheSceneOnceAndOnlyWhileThePlayerStays()
+    {
+        var scene = NewLocation(false);
+        Run("enter BundleZone Player", "enter LocationZone Player", "exit LocationZone Player", "enter LocationZone Player");
+        RunUntil(() => Get<Text>("LoggerText").text == "Scene Loaded");
+        Assert.Equal(1, scene.rootCount);
+        scene = NewLocation(false);
+        Run("enter LocationZone Player", "exit LocationZone Player");
+        RunUntil(() => Get<Text>("LoggerText").text == "Scene Loaded");
+        Assert.Equal(0, scene.rootCount);
+    }
+
+    [Fact]
+    public void OnAnIPhoneTheBundlesComeFromTheIosFolder()
+    {
+        NewLocation(true);
+        Run("set Locations androidAssetBundles file:///nowhere");
+        StandIn.Message(Obj("Locations"), "Awake");
+        Run("enter BundleZone Player");
+        RunUntil(() => !Get<SphereCollider>("Barrier").enabled);
     }
 
     [Fact]

@@ -112,6 +112,10 @@ public class GameDataTests : StandInTest
     public void TheServersErrorStatusReachesTheFailedCallback()
     {
         var server = Connect(Port);
+        server.Authentication(TorvavikServer.AuthEngine.UDID, "", text => Assert.Fail("logged in"), Answer);
+        RunUntil(() => _answers.Count == 1);
+        Assert.Equal("No user id", _answers[0]);
+        Assert.False(server.IsAuthenticated);
         Login(server, "player-without-save");
         server.LoadData(text => Assert.Fail("loaded " + text), Answer);
         RunUntil(() => _answers.Count == 1);

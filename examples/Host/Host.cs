@@ -297,7 +297,8 @@ public static class Host
 
         // a downloadable location
         var locations = Root("Locations", Vector3.zero, typeof(LocationsController));
-        Wire(locations.GetComponent<LocationsController>(), "androidAssetBundles", s_bundles);
+        Wire(locations.GetComponent<LocationsController>(), "androidAssetBundles", s_bundles, "iOSAssetBundles", s_bundles,
+            "defaultAssetBundles", s_bundles);
         var forest = Root("Forest", new Vector3(40f, 0f, 40f), typeof(LocationTrigger));
         var bundleZone = Obj("BundleZone", forest.transform, Vector3.zero, typeof(SphereCollider), typeof(TriggerListener));
         var locationZone = Obj("LocationZone", forest.transform, Vector3.zero, typeof(SphereCollider), typeof(TriggerListener));

@@ -195,12 +195,12 @@ namespace Raft
         /// </summary>
         private void LateUpdate()
         {
-            if (lookAtTarget)
+            // A target picked up by the same tap is gone, and the turn stops.
+            if (lookAtTarget && targetObj != null)
             {
                 float speed = 6;
 
-                // Y is zeroed so the body only yaws toward the target. Nothing here checks
-                // targetObj for null while lookAtTarget is set.
+                // Y is zeroed so the body only yaws toward the target.
                 Vector3 targetDir = new Vector3(targetObj.transform.position.x - playerLookHorizontal.position.x, 0.0f, targetObj.transform.position.z - playerLookHorizontal.position.z);
                 // Slerp by deltaTime*6 closes about a tenth of the remaining angle per frame at 60
                 // fps, easing in rather than turning at constant speed.
@@ -388,7 +388,8 @@ namespace Raft
 
                         Debug.Log("ATATAT!!");
                         targetObj = hitMy.transform.gameObject;
-                        var attackAnimation = m_weaponContainer.GetCuttentWeapon().AttackAnimation;
+                        FireAttackAnimation(hitMy);
+                        StartCoroutine(LookAtWithTimeout(m_attackDelay));
                     }
 
                 }

@@ -1,5 +1,6 @@
 // Stand-in for the game-data server, which is not here: an in-memory HTTP server on a loopback port.
-// GET {base}login?bundle&auth_engine&user_id answers now and the last visit (milliseconds, 0 the first time);
+// GET {base}login?bundle&auth_engine&user_id answers now and the last visit (milliseconds, 0 the first time),
+// or status 400 with an error when the user id is empty;
 // POST {base}game with bundle, auth_engine, user_id and action "save" (with json) keeps the json, and "load"
 // gives it back, or a status other than 200 with an error when nothing is kept.
 // Usage: dotnet run --project stubs/GameServer -- PORT
@@ -42,7 +43,11 @@ namespace GameServer
                     var user = Field(fields, "bundle") + "/" + Field(fields, "auth_engine") + "/" + Field(fields, "user_id");
                     var now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
                     object answer;
-                    if (request.Url.AbsolutePath.EndsWith("/login"))
+                    if (request.Url.AbsolutePath.EndsWith("/login") && Field(fields, "user_id") == "")
+                    {
+                        answer = new { now, status = 400, error = "No user id" };
+                    }
+                    else if (request.Url.AbsolutePath.EndsWith("/login"))
                     {
                         answer = new { now, status = 200, last_visit = visits.TryGetValue(user, out var last) ? last : 0 };
                         visits[user] = now;

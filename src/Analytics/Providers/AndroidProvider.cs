@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Analytics.Interfaces;
@@ -38,7 +39,7 @@ namespace Analytics.Providers
                         return string.Format("\"{0}\":{1}", kvp.Key, value);
                     }
 
-                    return string.Format("\"{0}\":\"{1}\"", kvp.Key, kvp.Value.ToString());
+                    return string.Format("\"{0}\":\"{1}\"", kvp.Key, Convert.ToString(kvp.Value).Replace("\\", "\\\\").Replace("\"", "\\\""));
                 })
                 .ToArray();
             return "{" + string.Join(",", keyValues) + "}";

@@ -41,6 +41,7 @@ namespace Extensions.DataSystem.TorvavikGameServer
             {
                 onError(loader.error);
             }
+            loader.Dispose();
         }
     }
 }

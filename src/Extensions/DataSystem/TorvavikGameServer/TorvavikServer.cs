@@ -84,6 +84,16 @@ namespace Extensions.DataSystem.TorvavikGameServer
 
             _downloader.Get(urlBuilder.ToString(), successJson =>
               {
+                  var authModel = JsonUtility.FromJson<AuthJsonModel>(successJson);
+                  if (authModel.status != StatusOk)
+                  {
+                      OnError(authModel.error);
+                      if (failed != null)
+                      {
+                          failed.Invoke(authModel.error);
+                      }
+                      return;
+                  }
                   AfterAuth(successJson);
                   if (success != null)
                   {
@@ -128,6 +138,7 @@ namespace Extensions.DataSystem.TorvavikGameServer
             public long now;
             public int status;
             public long last_visit;
+            public string error;
         }
 
         /// <summary>
