@@ -41,7 +41,7 @@ namespace AppodealAds.Unity.Api
 {
     public static class Appodeal
     {
-        private const int Interstitial = 3, Banner = 4, RewardedVideo = 128;
+        public const int INTERSTITIAL = 3, BANNER = 4, BANNER_BOTTOM = 8, BANNER_TOP = 16, REWARDED_VIDEO = 128;
         private static readonly HashSet<int> AutoCache = new HashSet<int>(), Loaded = new HashSet<int>();
         private static IRewardedVideoAdListener _video;
         private static IInterstitialAdListener _interstitial;
@@ -49,7 +49,7 @@ namespace AppodealAds.Unity.Api
         public static void initialize(string appKey, int adTypes)
         {
             Log("initialize", appKey, adTypes);
-            foreach (var type in new[] { Interstitial, Banner, RewardedVideo })
+            foreach (var type in new[] { INTERSTITIAL, BANNER, REWARDED_VIDEO })
                 if ((adTypes & type) == type && AutoCache.Contains(type)) cache(type);
         }
 
@@ -65,8 +65,8 @@ namespace AppodealAds.Unity.Api
             Loaded.Add(adTypes);
             StandIn.Later(() =>
             {
-                if (adTypes == RewardedVideo && _video != null) _video.onRewardedVideoLoaded(false);
-                if (adTypes == Interstitial && _interstitial != null) _interstitial.onInterstitialLoaded(false);
+                if (adTypes == REWARDED_VIDEO && _video != null) _video.onRewardedVideoLoaded(false);
+                if (adTypes == INTERSTITIAL && _interstitial != null) _interstitial.onInterstitialLoaded(false);
             });
         }
 
@@ -76,13 +76,13 @@ namespace AppodealAds.Unity.Api
         {
             Log("show", adTypes);
             if (!Loaded.Remove(adTypes)) return false;
-            if (adTypes == RewardedVideo && _video != null)
+            if (adTypes == REWARDED_VIDEO && _video != null)
             {
                 _video.onRewardedVideoShown();
                 _video.onRewardedVideoFinished(1, "reward");
                 _video.onRewardedVideoClosed(true);
             }
-            if (adTypes == Interstitial && _interstitial != null)
+            if (adTypes == INTERSTITIAL && _interstitial != null)
             {
                 _interstitial.onInterstitialShown();
                 _interstitial.onInterstitialClosed();

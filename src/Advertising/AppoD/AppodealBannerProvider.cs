@@ -11,10 +11,10 @@ namespace Advertising.AppoD
             switch (position)
             {
                 case BannerPosition.HorizontalBottomCenter:
-                    AppodealAds.Unity.Api.Appodeal.show(8);
+                    Appodeal.show(Appodeal.BANNER_BOTTOM);
                     break;
                 case BannerPosition.HorizontalTopCenter:
-                    AppodealAds.Unity.Api.Appodeal.show(16);
+                    Appodeal.show(Appodeal.BANNER_TOP);
                     break;
                 case BannerPosition.VerticalLeftCenter:
                     break;
@@ -26,12 +26,12 @@ namespace Advertising.AppoD
 
         public void Hide()
         {
-            AppodealAds.Unity.Api.Appodeal.hide(4);
+            Appodeal.hide(Appodeal.BANNER);
         }
 
         public void Destroy()
         {
-            AppodealAds.Unity.Api.Appodeal.hide(4);
+            Appodeal.hide(Appodeal.BANNER);
         }
 
         public int GetBannerHeight()

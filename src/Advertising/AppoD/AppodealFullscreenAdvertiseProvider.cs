@@ -1,6 +1,7 @@
 using System;
 using Advertising.Enums;
 using Advertising.Interfaces;
+using AppodealAds.Unity.Api;
 using UnityEngine;
 
 namespace Advertising.AppoD
@@ -49,7 +50,7 @@ namespace Advertising.AppoD
             
             _currentState = AdState.Idle;
             _showAction = onShowResult;
-            AppodealAds.Unity.Api.Appodeal.show(_adType);
+            Appodeal.show(_adType);
         }
 
         public void Preload(Action<Result> onPreloadResult)
@@ -70,12 +71,12 @@ namespace Advertising.AppoD
 
             _currentState = AdState.Loading;
             _preloadAction = onPreloadResult;
-            AppodealAds.Unity.Api.Appodeal.cache(_adType);
+            Appodeal.cache(_adType);
         }
 
         public bool IsReady()
         {
-            return AppodealAds.Unity.Api.Appodeal.isLoaded(_adType);
+            return Appodeal.isLoaded(_adType);
         }
 
         public AdState GetState()

@@ -5,7 +5,7 @@ namespace Advertising.AppoD
     public class AppodealInterstitialProvider : AppodealFullscreenAdvertiseProvider
     {
         public AppodealInterstitialProvider(AppodealListener sdk, bool autopreload) :
-            base(3, autopreload)
+            base(Appodeal.INTERSTITIAL, autopreload)
         {
             sdk.OnInterstitialShowResult = OnShowResult;
             sdk.OnInterstitialStateChange = OnStateChange;

@@ -1,17 +1,20 @@
 using System;
+using Advertising.Enums;
+using AppodealAds.Unity.Api;
+using AppodealAds.Unity.Common;
 using UnityEngine;
 
 namespace Advertising.AppoD
 {
-    public class AppodealListener: MonoBehaviour, AppodealAds.Unity.Common.IRewardedVideoAdListener, AppodealAds.Unity.Common.IInterstitialAdListener
+    public class AppodealListener: MonoBehaviour, IRewardedVideoAdListener, IInterstitialAdListener
     {
         private static AppodealListener _instanceSdk;
         
-        public Action<Enums.AdState> OnVideoStateChange;
-        public Action<Enums.Result> OnVideoShowResult;
+        public Action<AdState> OnVideoStateChange;
+        public Action<Result> OnVideoShowResult;
 
-        public Action<Enums.AdState> OnInterstitialStateChange;
-        public Action<Enums.Result> OnInterstitialShowResult;
+        public Action<AdState> OnInterstitialStateChange;
+        public Action<Result> OnInterstitialShowResult;
         
         public void Awake()
         {
@@ -32,7 +35,7 @@ namespace Advertising.AppoD
         {
             if (hasFocus)
             {
-                AppodealAds.Unity.Api.Appodeal.onResume();
+                Appodeal.onResume();
             }
         }
         
@@ -41,13 +44,13 @@ namespace Advertising.AppoD
         public void onRewardedVideoLoaded(bool precache)
         {
             if (OnVideoStateChange == null) return;
-            OnVideoStateChange(Enums.AdState.Ready);
+            OnVideoStateChange(AdState.Ready);
         }
 
         public void onRewardedVideoFailedToLoad()
         {
             if (OnVideoStateChange == null) return;
-            OnVideoStateChange(Enums.AdState.NotReady);
+            OnVideoStateChange(AdState.NotReady);
         }
 
         public void onRewardedVideoShown()
@@ -57,13 +60,13 @@ namespace Advertising.AppoD
         public void onRewardedVideoFinished(double amount, string name)
         {
             if (OnVideoShowResult == null) return;
-            OnVideoShowResult(Enums.Result.Success);
+            OnVideoShowResult(Result.Success);
         }
 
         public void onRewardedVideoClosed(bool finished)
         {
             if (OnVideoShowResult == null) return;
-            OnVideoShowResult(Advertising.Enums.Result.Fail);
+            OnVideoShowResult(Result.Fail);
         }
 
         #endregion
@@ -73,13 +76,13 @@ namespace Advertising.AppoD
         public void onInterstitialLoaded(bool isPrecache)
         {
             if (OnInterstitialStateChange == null) return;
-            OnInterstitialStateChange(Enums.AdState.Ready);
+            OnInterstitialStateChange(AdState.Ready);
         }
 
         public void onInterstitialFailedToLoad()
         {
             if (OnInterstitialStateChange == null) return;
-            OnInterstitialStateChange(Enums.AdState.NotReady);
+            OnInterstitialStateChange(AdState.NotReady);
         }
 
         public void onInterstitialShown()
@@ -89,7 +92,7 @@ namespace Advertising.AppoD
         public void onInterstitialClosed()
         {
             if (OnInterstitialShowResult == null) return;
-            OnInterstitialShowResult(Advertising.Enums.Result.Success);
+            OnInterstitialShowResult(Result.Success);
         }
 
         public void onInterstitialClicked()

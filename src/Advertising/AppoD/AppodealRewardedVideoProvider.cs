@@ -5,7 +5,7 @@ namespace Advertising.AppoD
     public class AppodealRewardedVideoProvider : AppodealFullscreenAdvertiseProvider
     {
         public AppodealRewardedVideoProvider(AppodealListener sdk, bool autopreload) :
-            base(128, autopreload)
+            base(Appodeal.REWARDED_VIDEO, autopreload)
         {
             sdk.OnVideoShowResult = OnShowResult;
             sdk.OnVideoStateChange = OnStateChange;

@@ -1,6 +1,7 @@
 using Advertising.AppoD;
 using Advertising.Enums;
 using Advertising.Interfaces;
+using AppodealAds.Unity.Api;
 using UnityEngine;
 
 namespace Advertising.Controllers
@@ -23,23 +24,23 @@ namespace Advertising.Controllers
             _autoPreloadVideo = (autopreload & AutoPreload.Video) > 0;
             _autoPreloadInterstitial = (autopreload & AutoPreload.Interstitial) > 0;
 
-            AppodealAds.Unity.Api.Appodeal.setAutoCache(128, _autoPreloadVideo);
-            AppodealAds.Unity.Api.Appodeal.setAutoCache(3, _autoPreloadInterstitial);
-            AppodealAds.Unity.Api.Appodeal.setAutoCache(4, true);
+            Appodeal.setAutoCache(Appodeal.REWARDED_VIDEO, _autoPreloadVideo);
+            Appodeal.setAutoCache(Appodeal.INTERSTITIAL, _autoPreloadInterstitial);
+            Appodeal.setAutoCache(Appodeal.BANNER, true);
 
-            AppodealAds.Unity.Api.Appodeal.setTabletBanners(true);
-            AppodealAds.Unity.Api.Appodeal.setBannerAnimation(false);
-            AppodealAds.Unity.Api.Appodeal.setBannerBackground(false);
+            Appodeal.setTabletBanners(true);
+            Appodeal.setBannerAnimation(false);
+            Appodeal.setBannerBackground(false);
             
-            AppodealAds.Unity.Api.Appodeal.disableLocationPermissionCheck();
-            AppodealAds.Unity.Api.Appodeal.disableNetwork("yandex");
+            Appodeal.disableLocationPermissionCheck();
+            Appodeal.disableNetwork("yandex");
 
-            AppodealAds.Unity.Api.Appodeal.initialize(key, 3 | 
-                                                           4 |
-                                                           128 );
+            Appodeal.initialize(key, Appodeal.INTERSTITIAL |
+                                 Appodeal.BANNER |
+                                 Appodeal.REWARDED_VIDEO);
 
-            AppodealAds.Unity.Api.Appodeal.setRewardedVideoCallbacks(_sdkListener);
-            AppodealAds.Unity.Api.Appodeal.setInterstitialCallbacks(_sdkListener);
+            Appodeal.setRewardedVideoCallbacks(_sdkListener);
+            Appodeal.setInterstitialCallbacks(_sdkListener);
             
             Video();
             Interstitial();
