@@ -11,7 +11,7 @@ namespace Advertising
         public AdvertiseManager(int autopreload = 0, string key = "")
         {
             Controller = Application.platform == RuntimePlatform.Android
-                ? (IAdvertiseController) new AdSDKController(autopreload)
+                ? new AdSDKController(autopreload)
                 : new AppodealController(key, autopreload);
         }
     }

@@ -12,7 +12,7 @@ namespace Analytics
         public AnalyticsController()
         {
             _provider = Application.platform == RuntimePlatform.Android
-                ? (IAnalyticsProvider) new AndroidProvider()
+                ? new AndroidProvider()
                 : new IOSProvider();
             SendConversion();
         }

@@ -6,8 +6,7 @@ namespace Analytics.Providers
     {
         public void SendConversion()
         {
-            var eventName = "conversion";
-            AppMetrica.Instance.ReportEvent(eventName);
+            AppMetrica.Instance.ReportEvent("conversion");
         }
 
         public void SendEvent(string eventName)

@@ -5,10 +5,6 @@ namespace Extensions.DataSystem
 {
     public class DataSystemUtility
     {
-        public DataSystemUtility()
-        {
-        }
-
         private static MonobehaviourClass downloader;
 
         public static MonobehaviourClass GetMonoClass()

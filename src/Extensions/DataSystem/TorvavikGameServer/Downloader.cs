@@ -6,24 +6,16 @@ namespace Extensions.DataSystem.TorvavikGameServer
 {
     public class Downloader
     {
-        public Downloader()
-        {
-        }
-
         public void Get(string url, Action<string> onComplete, Action<string> onError)
         {
             var load = new WWW(url);
-            var tmp = DataSystemUtility.GetMonoClass();
-
-            tmp.StartCoroutine(ActualyLoad(load, onComplete, onError));
+            DataSystemUtility.GetMonoClass().StartCoroutine(ActualyLoad(load, onComplete, onError));
         }
 
         public void Post(string url, WWWForm form, Action<string> onComplete, Action<string> onError)
         {
             var load = new WWW(url, form);
-            var tmp = DataSystemUtility.GetMonoClass();
-
-            tmp.StartCoroutine(ActualyLoad(load, onComplete, onError));
+            DataSystemUtility.GetMonoClass().StartCoroutine(ActualyLoad(load, onComplete, onError));
         }
 
         private static IEnumerator ActualyLoad(WWW loader, Action<string> onComplete, Action<string> onError)

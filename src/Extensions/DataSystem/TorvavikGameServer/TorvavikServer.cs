@@ -222,14 +222,14 @@ namespace Extensions.DataSystem.TorvavikGameServer
             _downloader.Post(urlBuilder.ToString(), form,
                 successJson =>
                 {
-                    var loadModel = JsonUtility.FromJson<SaveDataJsonModel>(successJson);
-                    if (loadModel.status == StatusOk)
+                    var saveModel = JsonUtility.FromJson<SaveDataJsonModel>(successJson);
+                    if (saveModel.status == StatusOk)
                     {
                         success(successJson);
                     }
                     else
                     {
-                        failed(loadModel.error);
+                        failed(saveModel.error);
                     }
                 },
                 errorMessage =>
