@@ -1,6 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
+using Advertising.Enums;
+using Game.AdSDK;
 using UnityEngine;
+using UnityEngine.Analytics;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -87,10 +90,10 @@ namespace Raft
         {
             if (m_actionButton)
             {
-                var doctor = m_actionButton.GetComponent<EventTrigger>();
-                if (doctor != null)
+                var trigger = m_actionButton.GetComponent<EventTrigger>();
+                if (trigger != null)
                 {
-                    doctor.triggers.Clear();
+                    trigger.triggers.Clear();
                 }
             }
 
@@ -175,9 +178,9 @@ namespace Raft
                 var showButton = healthCurrent < (healthMax - needHealthValue);
 
                 // Without an ad SDK instance, only the health check decides visibility.
-                if (Game.AdSDK.AdSDKController.Instance != null)
+                if (AdSDKController.Instance != null)
                 {
-                    showButton &= Game.AdSDK.AdSDKController.Instance.IsVideoReady();
+                    showButton &= AdSDKController.Instance.IsVideoReady();
                 }
 
                 m_showVideoButton.gameObject.SetActive(showButton);
@@ -257,18 +260,18 @@ namespace Raft
         private void OnShowVideo()
         {
             //show video for HP recovery
-            UnityEngine.Debug.Log("Unity : Ad : OnSHowVideo");
-            if (Game.AdSDK.AdSDKController.Instance != null)
+            Debug.Log("Unity : Ad : OnSHowVideo");
+            if (AdSDKController.Instance != null)
             {
-                UnityEngine.Debug.Log("Unity : Ad : Instance ");
-                UnityEngine.Analytics.AnalyticsEvent.AdStart(true, "HP Recover : ShowVideo start");
+                Debug.Log("Unity : Ad : Instance ");
+                AnalyticsEvent.AdStart(true, "HP Recover : ShowVideo start");
                 // The callback runs with whatever result the SDK reports. Only Finished grants the
                 // reward, while every result is logged.
-                Game.AdSDK.AdSDKController.Instance.ShowVideo((Advertising.Enums.Result result) =>
+                AdSDKController.Instance.ShowVideo(result =>
                 {
-                    if (result == Advertising.Enums.Result.Finished)
+                    if (result == Result.Finished)
                     {
-                        UnityEngine.Analytics.AnalyticsEvent.AdStart(true, "HP Recover : ShowVideo SUCCESS");
+                        AnalyticsEvent.AdStart(true, "HP Recover : ShowVideo SUCCESS");
                         //Reward video 25% HP
                         var playerController = GameController.Instance.PlayerController;
                         if (playerController != null)
@@ -279,8 +282,8 @@ namespace Raft
                         }
                     }
 
-                    UnityEngine.Analytics.AnalyticsEvent.AdStart(true, "HP Recover : ShowVideo -- " + result);
-                    UnityEngine.Debug.Log("Unity : Ad : " + result);
+                    AnalyticsEvent.AdStart(true, "HP Recover : ShowVideo -- " + result);
+                    Debug.Log("Unity : Ad : " + result);
                 });
             }
 
@@ -358,9 +361,8 @@ namespace Raft
 
         private void HitObject(RaycastHit hit, int hitPoints)
         {
-            var hitobjreal = hit.transform.gameObject;
             // Objects without an IDamageable component are hit silently with no effect.
-            IDamageable target = hitobjreal.GetComponent<IDamageable>();
+            IDamageable target = hit.transform.gameObject.GetComponent<IDamageable>();
             if (target != null)
             {
                 target.takeDamage(hitPoints);
@@ -375,20 +377,20 @@ namespace Raft
         private void SelectRaycast(Vector2 position)
         {
             //find touch
-            Ray rayTouchPos = Camera.main.ScreenPointToRay(position);
-            RaycastHit hitMy;
-            if (Physics.Raycast(rayTouchPos, out hitMy))
+            Ray ray = Camera.main.ScreenPointToRay(position);
+            RaycastHit hit;
+            if (Physics.Raycast(ray, out hit))
             {
-                Debug.Log("HIT!!! " + hitMy.transform.gameObject.name + " " + hitMy.transform.gameObject.layer);
+                Debug.Log("HIT!!! " + hit.transform.gameObject.name + " " + hit.transform.gameObject.layer);
                 // Runs only when no animation is playing and the cooldown has elapsed.
                 if (!m_animation.isPlaying && m_attackTimeout <= 0)
                 {
-                    if (hitMy.transform.gameObject.layer == 10)
+                    if (hit.transform.gameObject.layer == 10)
                     {
 
                         Debug.Log("ATATAT!!");
-                        targetObj = hitMy.transform.gameObject;
-                        FireAttackAnimation(hitMy);
+                        targetObj = hit.transform.gameObject;
+                        FireAttackAnimation(hit);
                         StartCoroutine(LookAtWithTimeout(m_attackDelay));
                     }
 
@@ -396,7 +398,7 @@ namespace Raft
 
                 // Selection happens for any hit regardless of the attack gate, but is limited by
                 // m_selectDistance.
-                SelectObject(hitMy);
+                SelectObject(hit);
             }
         }
 
@@ -505,8 +507,7 @@ namespace Raft
                 var entry = new EventTrigger.Entry();
                 entry.eventID = eventType;
                 entry.callback = new EventTrigger.TriggerEvent();
-                UnityAction<BaseEventData> callback = new UnityAction<BaseEventData>(listenerCallback);
-                entry.callback.AddListener(callback);
+                entry.callback.AddListener(listenerCallback);
                 trigger.triggers.Add(entry);
             }
         }
@@ -532,8 +533,7 @@ namespace Raft
 
             foreach (AnimationState state in animation)
             {
-                var checkResult = state.name.Equals(animationName);
-                if (checkResult)
+                if (state.name.Equals(animationName))
                 {
                     return true;
                 }
