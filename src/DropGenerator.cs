@@ -19,7 +19,6 @@ public class DropGenerator : MonoBehaviour
     void OnEnable()
     {
 
-        var location = GameObject.Find("Location");
         maxDropCount = MaxDropCount();
         // Caps drops to the number of grid cells, but positions are random, so duplicates on a
         // cell are still possible.
@@ -76,8 +75,7 @@ public class DropGenerator : MonoBehaviour
         // multiplying.
         float countX = Math.Abs(rightBound.position.x - leftBound.position.x) / gridStep;
         float countZ = Math.Abs(rightBound.position.z - leftBound.position.z) / gridStep;
-        var countMax = countX * countZ;
-        return (int) countMax;
+        return (int) (countX * countZ);
     }
 
     private void OnDrawGizmos()

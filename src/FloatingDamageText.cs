@@ -9,7 +9,7 @@ public class FloatingDamageText : MonoBehaviour
     [SerializeField] private Animator m_animator;
     [SerializeField] private Text m_damageText;
 
-    private readonly int FIRST_CLIP_INDEX = 0;
+    private readonly int BASE_LAYER_INDEX = 0;
 
     /// <summary>
     /// destroy the object after a while
@@ -21,8 +21,8 @@ public class FloatingDamageText : MonoBehaviour
             return;
         }
 
-        var clips = m_animator.GetCurrentAnimatorClipInfo(FIRST_CLIP_INDEX);
-        var state = m_animator.GetCurrentAnimatorStateInfo(FIRST_CLIP_INDEX);
+        var clips = m_animator.GetCurrentAnimatorClipInfo(BASE_LAYER_INDEX);
+        var state = m_animator.GetCurrentAnimatorStateInfo(BASE_LAYER_INDEX);
 
         var currentClipLength = 0.0f;
         // Zero speed would make the length infinite, so it falls back to 1. A negative speed gives

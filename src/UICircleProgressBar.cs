@@ -31,7 +31,7 @@ public class UICircleProgressBar : MonoBehaviour
 
         float radius = 0.5f;
         // radius*2 equals 1, so fill is simply progress/max. A max of zero gives infinity or NaN.
-        float angle = (progress / (float) m_max) * radius * 2f;
+        float angle = (progress / m_max) * radius * 2f;
         m_imageBar.fillAmount = angle;
     }
 
@@ -44,8 +44,7 @@ public class UICircleProgressBar : MonoBehaviour
         if (m_imageBar != null)
         {
             // Returns fill as a whole percent, truncated. A fill of 0.999 gives 99.
-            float angle = (int)(m_imageBar.fillAmount * 100);
-            return (int) angle;
+            return (int)(m_imageBar.fillAmount * 100);
         }
 
         return 0;

@@ -35,8 +35,8 @@ namespace Raft
         [Range(0f, 1f)]
         private float _sunState;
 
-        private float _x;
-        private Vector3 _vector3;
+        private float _targetAngle;
+        private Vector3 _eulerAngles;
         private float _state;
         private float _oldState;
         private float _sunrise;
@@ -75,11 +75,11 @@ namespace Raft
             RenderSettings.fogColor = _gradientFog.Evaluate(_state);
             RenderSettings.ambientSkyColor = _gradientAmbient.Evaluate(_state);
             RenderSettings.skybox.SetFloat("_AtmosphereThickness", _atmosphereThickness.Evaluate(_state));
-            _x = 360f * _state;
+            _targetAngle = 360f * _state;
             // MoveTowardsAngle takes the shorter arc, so passing 360 wraps to 0 without a full
             // turn.
-            _vector3.x = Mathf.MoveTowardsAngle(_vector3.x, _x, Time.deltaTime);
-            transform.eulerAngles = _vector3;
+            _eulerAngles.x = Mathf.MoveTowardsAngle(_eulerAngles.x, _targetAngle, Time.deltaTime);
+            transform.eulerAngles = _eulerAngles;
             if (_state > 0.6)
             {
                 if (_day != DayState.Night)
@@ -106,8 +106,8 @@ namespace Raft
             RenderSettings.fogColor = _gradientFog.Evaluate(_state);
             RenderSettings.ambientSkyColor = _gradientAmbient.Evaluate(_state);
             RenderSettings.skybox.SetFloat("_AtmosphereThickness", _atmosphereThickness.Evaluate(_state));
-            _vector3.x = 360f * _state;
-            transform.eulerAngles = _vector3;
+            _eulerAngles.x = 360f * _state;
+            transform.eulerAngles = _eulerAngles;
             if (_state > 0.55)
             {
                 _day = DayState.Night;

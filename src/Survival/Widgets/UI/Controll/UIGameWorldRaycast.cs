@@ -16,7 +16,7 @@ namespace Survival.Widgets.UI.Controll
 
             // Only the "Station" layer is hit. If that layer does not exist, the mask is 0 and
             // nothing is hit.
-            _layerMask = LayerMask.GetMask(new string[] { "Station" });
+            _layerMask = LayerMask.GetMask("Station");
         }
 
         public void OnPointerClick(PointerEventData eventData)
