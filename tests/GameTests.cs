@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The in-game jobs, played through the scene that the host builds.</summary>
+/// <summary>The game played through the scene that the host builds.</summary>
 public class GameTests : StandInTest
 {
     public GameTests()
